@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using DG.Tweening;
+using UniRx;
+using Belravio;
+using UnityEngine.Purchasing;
+#if UNITY_IOS
+using UnityEngine.SocialPlatforms.GameCenter;
+#else
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.Nearby;
+using GooglePlayGames.BasicApi.SavedGame;
+using GooglePlayGames.BasicApi.Multiplayer;
+using UnityEngine.SocialPlatforms;
+#endif
+
+public class AdManager : MonoBehaviour
+{
+		public static readonly string SecondOrAfterTimeBoot = "SecondOrAfterTimeBoot";
+
+		/// <summary>レビューモード設定取得URL</summary>
+		private static readonly string ReviewModeConfigUrl = "";
+
+		/// <summary>Configの名称を通知するイベント</summary>
+		public static readonly StringReactiveProperty ConfigNameReactiveProperty = new StringReactiveProperty();
+
+
+		private void Start()
+		{
+		}
+
+		void OnApplicationPause(bool pauseStatus)
+		{
+		}
+
+		private static IEnumerator FetchReviewMode()
+		{
+				yield return null;
+		}
+}

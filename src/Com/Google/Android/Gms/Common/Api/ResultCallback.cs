@@ -1,0 +1,10 @@
+/*
+ * Callback given a Result subtype when an operation completes, through onResult.
+ */
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}

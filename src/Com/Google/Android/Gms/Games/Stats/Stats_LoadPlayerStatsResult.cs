@@ -1,0 +1,13 @@
+/*
+ * A Result that also exposes the loaded player statistics through getPlayerStats.
+ */
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public interface Stats_LoadPlayerStatsResult : Result
+    {
+        PlayerStats
+            getPlayerStats();
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Passes one resource flow event, with its currency amount, item type and item id, straight to the
+ * GameAnalytics wrapper.
+ */
+using GameAnalyticsSDK.Wrapper;
+using UnityEngine;
+
+namespace GameAnalyticsSDK.Events
+{
+	public static class GA_Resource
+	{
+		public static void NewEvent(GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
+		{
+			GA_Wrapper.AddResourceEvent(flowType, currency, amount, itemType, itemId);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+/*
+ * Error severity runs from Debug at 1 up to Critical at 5, with 0 undefined.
+ */
+namespace GameAnalyticsSDK
+{
+	public enum GAErrorSeverity
+	{
+		Undefined = 0, Debug = 1, Info = 2, Warning = 3, Error = 4, Critical = 5
+	}
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using Main.Game;
+
+using UnityEngine.UI;
+
+public class RecommendAppsButtonController : MonoBehaviour
+{
+    public static string TimerFlagKeyRecommendApp = "TimerFlagKeyRecommendApp";
+    //バッジを表示するインターバル
+    static readonly double IntervalTimeSec = TimeSpan.FromHours(24).TotalSeconds;
+
+    private ServerTimeManager serverTimeManager;
+
+    [SerializeField]
+    private GameObject badge;
+
+    [SerializeField]
+    private Button buttonSelf;
+
+    public event Action<bool> OnClickEvent;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    IEnumerator MinuteTimeUpdateLoop()
+    {
+        while (true)
+        {
+            var state = serverTimeManager.ServerUnixTimeSec;
+
+            if (!state.HasValue)
+            {
+                yield return new WaitForSeconds(1);
+                continue;
+            }
+
+            else if (serverTimeManager.CurrentState != ServerTimeManager.State.Sync)
+            {
+                yield return new WaitForSeconds(3);
+                continue;
+            }
+
+            EnableButtonByProcessTime(state.Value);
+
+            yield return new WaitForSeconds(60);
+        }
+    }
+
+    void EnableButtonByProcessTime(double serverUnixTimeSecValue)
+    {
+    }
+}
