@@ -50,7 +50,7 @@ public class GameHeader : MonoBehaviour
         return this;
     }
 
-    public UniRx.IObservable<Unit> OnPauseClickAsObservable()
+    public IObservable<Unit> OnPauseClickAsObservable()
     {
         return puaseButton.OnClickAsObservable();
     }

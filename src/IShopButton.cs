@@ -1,6 +1,7 @@
 /*
  * A shop button that holds an item and emits it on each click.
  */
+using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -26,6 +26,13 @@ public class ItemPersistanceInfo
 		}
 	}
 
+	// レベル解放アイテムのワールド番号
+	public static class LevelUnlockItemIndex
+	{
+		public const int Level1 = 0;
+		public const int Level2 = 1;
+	}
+
 	//singleton
 	private static ItemPersistanceInfo instance;
 	public static ItemPersistanceInfo Instance

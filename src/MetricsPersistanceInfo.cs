@@ -180,7 +180,7 @@ public class MetricsPersistanceInfo
 		useHintRecordList    = useHintRecordList.Where( record => dayCountFromBoot <= record.Day ).ToList();
 	}
 
-	public UniRx.IObservable<string> OnPropertyChangeAsObservable()
+	public IObservable<string> OnPropertyChangeAsObservable()
 	{
 		return this.OnPropertyChange;
 	}

@@ -1,7 +1,6 @@
 using Main.Game;
 using UnityEngine;
 using UnityEngine.UI;
-using UtilForUnity;
 
 public class ShopRootController: MonoBehaviour
 {
@@ -130,7 +129,7 @@ public class ShopRootController: MonoBehaviour
     }
 
     public void OnCloseClick () {
-        if (PrevState != SceneData.GameState.Init) {
+        if (PrevState != SceneData.GameState.None) {
             SceneData.ChangeGameState (PrevState);
         } else {
             SceneData.ChangeGameState (SceneData.GameState.Home);

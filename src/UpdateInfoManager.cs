@@ -1,4 +1,4 @@
-using Main.Game.SceneData;
+using Main.Game;
 using OneLine;
 
 public static class UpdateInfoManager
@@ -33,7 +33,7 @@ public static class UpdateInfoManager
         itemPersistance.Save(false);
 
         // ダイアログ表示
-        DialogManager.ShowUpdateThanksDialog();
+        SceneData.DialogManager.ShowUpdateThanksDialog();
 
     }
 

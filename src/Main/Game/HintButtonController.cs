@@ -3,7 +3,6 @@ using Main.Game;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using UtilForUnity;
 
 namespace Main.Game
 {

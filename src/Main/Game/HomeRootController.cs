@@ -6,7 +6,6 @@ using SocialConnector;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
-using UtilForUnity;
 
 namespace Main.Game
 {

@@ -62,14 +62,14 @@ namespace Main.Game
             for (var i = 0; i < world1Info.areas.Count; i++)
             {
                 var button = multiColumnScrollView.AddElement();
-                button.Set(AreaCategory.normal, i);
+                button.Set((int)AreaCategory.normal, i);
             }
 
             var world2AreaInfo = world2Info.areas;
             for (var i = 0; i < LuminousWorldConstant.CountOfLevels; i++)
             {
                 var button = multiColumnScrollView.AddElement(1);
-                button.Set(AreaCategory.Luminous, i);
+                button.Set((int)AreaCategory.Luminous, i);
             }
             multiColumnScrollView.AddEndElement(1);
 

@@ -137,6 +137,14 @@ namespace Main.Game
 
         void Awake()
         {
+            // 旧バージョンのセーブデータが残っていたら一度だけ移行する
+            if (PlayerPrefs.HasKey(SaveData.SaveKeySaveData))
+            {
+                SaveDataMigrateCommand.Execute();
+                PlayerPrefs.DeleteKey(SaveData.SaveKeySaveData);
+                PlayerPrefs.Save();
+            }
+
             Instance = this;
             colorData = new ColorData();
             worldInfoList.Add(gameDataWorld1.worldInfo);

@@ -1,0 +1,9 @@
+using System;
+
+public static class GameServiceHelper
+{
+    public static IGameServiceHelper Create()
+    {
+        return null;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PauseDialogController : MonoBehaviour
+{
+    public long CurrentPastTime { get; set; }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ResultDialogController : MonoBehaviour
+{
+    public enum Type
+    {
+        NoAd,
+        Ad,
+    }
+}
