@@ -185,18 +185,13 @@ namespace UnityEngine
         static List<GameObject> Buttons(string name)
             => ActiveObjects().Where(go => go.name == name && go.GetComponent<Button>() != null).ToList();
 
-        /// <summary>A tap on the active button NAME, or NAME#n for the n-th one.</summary>
+        /// <summary>A tap on the active button NAME (the topmost, drawn last, where several have it), or NAME#n for the n-th one.</summary>
         public static void Tap(string name)
         {
-            var index = 1;
             var hash = name.LastIndexOf('#');
-            if (hash > 0)
-            {
-                index = int.Parse(name.Substring(hash + 1));
-                name = name.Substring(0, hash);
-            }
-            var buttons = Buttons(name);
-            if (index < 1 || index > buttons.Count) throw new ArgumentException("no active button " + name + (hash > 0 ? "#" + index : ""));
+            var buttons = Buttons(hash > 0 ? name.Substring(0, hash) : name);
+            var index = hash > 0 ? int.Parse(name.Substring(hash + 1)) : buttons.Count;
+            if (index < 1 || index > buttons.Count) throw new ArgumentException("no active button " + name);
             var target = buttons[index - 1];
             foreach (var handler in target.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData { position = Vector2.zero });
             target.GetComponent<Button>().onClick.Invoke();
@@ -218,38 +213,35 @@ namespace UnityEngine
             foreach (var handler in target.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData { position = previous, pressPosition = points[0] });
         }
 
-        /// <summary>The screen: the active objects that show a text, an image or a button, under their parents.</summary>
+        /// <summary>
+        /// The screen: the active objects that show a text, an image or a button, under their parents;
+        /// an object's childless parts on its own line.
+        /// </summary>
         public static string Show()
         {
             var text = new StringBuilder();
-            foreach (var root in objects.Where(go => go.transform.parent == null && go.activeInHierarchy).ToList()) Show(root, 0, text);
+            foreach (var root in objects.Where(go => go.transform.parent == null && go.activeInHierarchy).ToList())
+            {
+                foreach (var line in Render(root, out _)) text.AppendLine(line);
+            }
             return text.ToString();
         }
 
-        static bool Show(GameObject go, int depth, StringBuilder text)
+        static List<string> Render(GameObject go, out bool leaf)
         {
-            var line = new StringBuilder(new string(' ', 2 * depth) + go.name);
-            var shown = false;
-            if (go.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text))
-            {
-                line.Append(": \"" + label.text.Replace("\n", "\\n") + "\"");
-                shown = true;
-            }
-            if (go.GetComponent<Graphic>() != null) shown = true;
+            var parts = go.transform.children.Where(c => c.gameObject.activeSelf)
+                .Select(c => (lines: Render(c.gameObject, out var childLeaf), leaf: childLeaf)).Where(p => p.lines.Count > 0).ToList();
+            var head = go.name;
+            if (go.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text)) head += " \"" + label.text.Replace("\n", "\\n") + "\"";
             if (go.GetComponent<Button>() != null)
             {
                 var same = Buttons(go.name);
-                line.Append(same.Count > 1 ? "  [tap " + go.name + "#" + (same.IndexOf(go) + 1) + "]" : "  [tap " + go.name + "]");
-                shown = true;
+                head += same.Count > 1 ? " [tap " + go.name + "#" + (same.IndexOf(go) + 1) + "]" : " [tap " + go.name + "]";
             }
-            var start = text.Length;
-            text.AppendLine(line.ToString());
-            foreach (Transform child in go.transform)
-            {
-                if (child.gameObject.activeSelf) shown |= Show(child.gameObject, depth + 1, text);
-            }
-            if (!shown) text.Length = start;
-            return shown;
+            leaf = parts.Count == 0;
+            if (leaf && go.GetComponent<Graphic>() == null && go.GetComponent<Button>() == null) return new List<string>();
+            if (!leaf && parts.All(p => p.leaf)) return new List<string> { head + " { " + string.Join(", ", parts.Select(p => p.lines[0])) + " }" };
+            return parts.SelectMany(p => p.lines.Select(line => "  " + line)).Prepend(head).ToList();
         }
     }
 }

@@ -91,6 +91,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type.IsInstanceOfType(transform)) return transform;
             var component = (Component)Activator.CreateInstance(type, true);
             AddRaw(component);
             EngineLoop.Refresh(this);

@@ -51,7 +51,7 @@ namespace Main.Game
             world1StageCounts = world1Info.areas.SelectMany(area => area.stages).Count();
 
             var world2Info = SceneData.World2Info;
-            world2StageCounts = world1Info.areas.SelectMany(area => area.stages).Count();
+            world2StageCounts = world2Info.areas.SelectMany(area => area.stages).Count();
             UpdateHeader(0);
             nextButton.OnClickAsObservable().Subscribe(_ => multiColumnScrollView.SetPage(1));
             prevButton.OnClickAsObservable().Subscribe(_ => multiColumnScrollView.SetPage(0));
