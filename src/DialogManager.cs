@@ -214,6 +214,7 @@ public class DialogManager : MonoBehaviour
 
 	public void ShowIAPErrorDialog()
 	{
+		ShowInfoDialog(TextData.Text(800), TextData.Text(801), TextData.Text(101), true);
 	}
 
 	[System.Diagnostics.Conditional("UNITY_IOS"), System.Diagnostics.Conditional("UNITY_EDITOR")]

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Main.Game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,6 +25,20 @@ public class ShopRootController: MonoBehaviour
 
     void Start ()
     {
+        var master = IAPManager.Instance.IAPItemMaster;
+        var bestCode = master.Where (item => item.Category == IAPItemMaster.ItemElement.ItemCategory.Hint).OrderBy (item => item.Extra).Last ().Code;
+        var itemPersistanceInfo = ItemPersistanceInfo.Instance;
+        scroll.CreateList (master, bestCode, !itemPersistanceInfo.HasCompletePackItem, !itemPersistanceInfo.IsAdsRemoved);
+        scroll.OnButtonClickAsObservable ().Subscribe (item => {
+            if (item.Category == IAPItemMaster.ItemElement.ItemCategory.None) {
+                OnFreeHintItemClick (item);
+            } else {
+                OnItemButtonClick (item);
+            }
+        });
+        itemPersistanceInfo.OnHintItemCountChange += OnHintItemCountChange;
+        itemPersistanceInfo.OnCompletePackItemChange += OnCompletePackItemChange;
+        itemPersistanceInfo.OnRemoveAdsItemChange += OnRemoveAdsItemChange;
     }
 
     public void Show(bool visible)

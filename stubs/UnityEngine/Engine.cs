@@ -119,6 +119,10 @@ namespace UnityEngine
                 return property;
             }
 
+            /// <summary>An asset is an object of fields, even when it is also a collection.</summary>
+            protected override JsonContract CreateContract(Type objectType)
+                => typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 var contract = base.CreateObjectContract(objectType);
