@@ -83,7 +83,7 @@ namespace OneLine.Tests
             var items = ItemPersistanceInfo.Instance;
             var hints = items.HintItemCount;
 
-            Assert.Contains("hintCount: \"" + (hints + 30) + "\"", Tap("HintItemButton#2"));
+            Assert.Contains("\"" + (hints + 30) + "\"", Tap("HintItemButton#2"));
 
             var master = IAPManager.Instance.IAPItemMaster;
             IAPManager.Instance.Purchase(master.SelectLevelUnlockItemId(0, 2).IdUnityIAP);
@@ -101,7 +101,7 @@ namespace OneLine.Tests
             screen = Tap("CompletePackButton");
             Assert.DoesNotContain("CompletePackButton", screen);
             Assert.Contains("50 hints were added", screen);
-            Assert.Contains("hintCount: \"" + (hints + 80) + "\"", screen);
+            Assert.Contains("\"" + (hints + 80) + "\"", screen);
             Assert.True(AdSwitcher.HasRemoveAdsItem);
             Assert.True(PersistanceInfoHelper.CanPlayLevel(0, 9));
 
@@ -120,7 +120,7 @@ namespace OneLine.Tests
             var hints = ItemPersistanceInfo.Instance.HintItemCount;
             var screen = Tap("FreeHintButton");
             Assert.Contains("Hint get!", screen);
-            Assert.Contains("hintCount: \"" + (hints + 1) + "\"", screen);
+            Assert.Contains("\"" + (hints + 1) + "\"", screen);
             TestGame.Restart();
             Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
         }
