@@ -7,5 +7,15 @@ public class TutorialDialogController : MonoBehaviour
 
     public void Show()
     {
+        gameObject.SetActive(true);
+    }
+
+    public void OnOkClick()
+    {
+        if (OnAccept != null)
+        {
+            OnAccept();
+        }
+        Destroy(gameObject);
     }
 }
