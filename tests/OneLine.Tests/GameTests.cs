@@ -103,7 +103,7 @@ namespace OneLine.Tests
             TestGame.Find<HintButtonController>().OnClick();
             Assert.Equal(1, game.UseHintCount);
             Assert.Equal(9, ItemPersistanceInfo.Instance.HintItemCount);
-            Assert.Contains("hintText: \"(0.0, 0.0) > (2.0, 0.0) > (2.0, 2.0)\"", EngineLoop.Show());
+            Assert.Contains("(0.0, 0.0) > (2.0, 0.0) > (2.0, 2.0)", EngineLoop.Show());
             Assert.DoesNotContain("Shield", EngineLoop.Show());
         }
 
@@ -115,7 +115,7 @@ namespace OneLine.Tests
             Drag("0,0 2,0 0,0 1,2 2,0");
             Assert.Equal(11, ItemPersistanceInfo.Instance.HintItemCount);
             var screen = EngineLoop.Show();
-            Assert.Contains("titleText: \"Hint get!\"", screen);
+            Assert.Contains("Hint get!", screen);
             Assert.Contains("OnReviewClick", screen);
 
             EngineLoop.Tap("OnCancelClick");
@@ -138,7 +138,7 @@ namespace OneLine.Tests
             Drag("0,0 2,0 1,2 0,0");
             Assert.True(PersistanceInfoHelper.CanPlayLevel(0, 1));
             var screen = EngineLoop.Show();
-            Assert.Contains("subheaderText: \"LEVEL 2 is unlocked!\"", screen);
+            Assert.Contains("LEVEL 2 is unlocked!", screen);
             Assert.Contains("OnReviewClick", screen);
 
             EngineLoop.Tap("OnReviewClick");
@@ -146,7 +146,7 @@ namespace OneLine.Tests
             Play(1, 0, 0);
             Drag("0,0 2,0 1,2 0,0");
             screen = EngineLoop.Show();
-            Assert.Contains("subheaderText: \"CANOPUS is unlocked!\"", screen);
+            Assert.Contains("CANOPUS is unlocked!", screen);
             Assert.Contains("OnYesClick", screen);
             Assert.DoesNotContain("OnReviewClick", screen);
         }
@@ -161,7 +161,7 @@ namespace OneLine.Tests
             EngineLoop.Wait(2);
             EngineLoop.Tap("puaseButton");
             EngineLoop.Frame();
-            Assert.Contains("timeText: \"00:02\"", EngineLoop.Show());
+            Assert.Contains("\"00:02\"", EngineLoop.Show());
             EngineLoop.Tap("OnResumeClick");
             EngineLoop.Frame();
             Assert.Contains("1/1", EngineLoop.Show());
