@@ -54,6 +54,13 @@ namespace OneLine.Tests
             Assert.True(StageClearPersistanceInfo.Instance.IsClearStage(0, 0, 0));
             Play(0, 0, 0);
             Assert.DoesNotContain("tutorialDialog(Clone)", EngineLoop.Show());
+
+            ItemPersistanceInfo.Instance.HasRemoveAdsItem = true;
+            Play(0, 1, 2);
+            Drag("0,0 1,1 2,0 2,2 1,1 0,2 0,0");
+            Assert.Contains("ResultNoAdDialog(Clone)", EngineLoop.Show());
+            EngineLoop.Tap("OnNextClick");
+            Assert.True(SceneData.IsGameState(SceneData.GameState.StageSelect));
         }
 
         [Fact]
