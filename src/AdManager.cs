@@ -21,6 +21,9 @@ public class AdManager : MonoBehaviour
 {
 		public static readonly string SecondOrAfterTimeBoot = "SecondOrAfterTimeBoot";
 
+		/// <summary>広告設定取得URL</summary>
+		private static readonly string AdSwitcherConfigUrl = "";
+
 		/// <summary>レビューモード設定取得URL</summary>
 		private static readonly string ReviewModeConfigUrl = "";
 
@@ -30,10 +33,17 @@ public class AdManager : MonoBehaviour
 
 		private void Start()
 		{
+				AdSwitcher.Initialize(AdSwitcherConfigUrl);
+				AdSwitcher.HasRemoveAdsItem = ItemPersistanceInfo.Instance.IsAdsRemoved;
+				AdSwitcher.ShowAndLoadBanner();
 		}
 
 		void OnApplicationPause(bool pauseStatus)
 		{
+				if (!pauseStatus && AdSwitcher.EnableResumeInterstitial)
+				{
+						AdSwitcher.ShowInterstitialTop();
+				}
 		}
 
 		private static IEnumerator FetchReviewMode()

@@ -1,11 +1,40 @@
 using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
 
 [Serializable]
 public class AppsFlyerEvent
 {
+    // 初回は30日、以降も30日毎
+    private const int DayInterval = 30;
+
+    [SerializeField]
+    private string eventName;
+
+    public string EventName
+    {
+        get { return eventName; }
+    }
+
     public static AppsFlyerEvent CreateDay(int day)
     {
-        return null;
+        if (day < DayInterval || day % DayInterval != 0)
+        {
+            return null;
+        }
+        return new AppsFlyerEvent { eventName = "day_" + day };
+    }
+
+    public override bool Equals(object obj)
+    {
+        var other = obj as AppsFlyerEvent;
+        return other != null && other.eventName == eventName;
+    }
+
+    public override int GetHashCode()
+    {
+        return eventName == null ? 0 : eventName.GetHashCode();
     }
 }
 
@@ -13,6 +42,7 @@ public static class AppsFlyerWrapper
 {
     public static void TrackEvent(AppsFlyerEvent appsFlyerEvent)
     {
+        AppsFlyer.trackRichEvent(appsFlyerEvent.EventName, new Dictionary<string, string>());
     }
 }
 
@@ -24,8 +54,8 @@ public static class AppsFlyerStatusConst
 
 public static class AppsFlyerHelper
 {
-    public static System.Collections.Generic.Dictionary<string, object> ParseConversion(string conversionData)
+    public static Dictionary<string, object> ParseConversion(string conversionData)
     {
-        return new System.Collections.Generic.Dictionary<string, object>();
+        return JsonConvert.DeserializeObject<Dictionary<string, object>>(conversionData);
     }
 }

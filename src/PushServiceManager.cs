@@ -10,6 +10,7 @@ public class PushServiceManager : MonoBehaviour
 
 	void Start()
 	{
+		SetLog();
 		OneSignal
 			.StartInit(OneSignalAppId)
 			.HandleNotificationOpened(HandleNotificationOpened)

@@ -141,7 +141,7 @@ public class TrackingInitializer : MonoBehaviour
         // 現在から1日前のみ残すように消す
         if (dayCountFromFirstBoot - 1 > 0)
         {
-            metricsPersistance.DeletePreviousDayRecord(dayCountFromFirstBoot);
+            metricsPersistance.DeletePreviousDayRecord(dayCountFromFirstBoot - 1);
         }
     }
 

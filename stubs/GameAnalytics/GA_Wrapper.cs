@@ -16,7 +16,7 @@ namespace GameAnalyticsSDK.Wrapper
             => Debug.Log($"[GameAnalytics] progression {status} {progression01} {progression02} {progression03}".TrimEnd());
 
         public static void AddProgressionEventWithScore(GAProgressionStatus status, string progression01, string progression02, string progression03, int score)
-            => Debug.Log($"[GameAnalytics] progression {status} {progression01} {progression02} {progression03} score {score}");
+            => Debug.Log($"[GameAnalytics] progression {status} {progression01} {progression02} {progression03}".TrimEnd() + " score " + score);
 
         public static void AddResourceEvent(GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
             => Debug.Log($"[GameAnalytics] resource {flowType} {currency} {amount} {itemType} {itemId}");
