@@ -6,7 +6,7 @@ using UnityEngine.Networking;
 
 public class DailyBonusManager : MonoBehaviour
 {
-	private static readonly string HttpNPTServerUrl = "https://servertime.example/1line/servertime";
+	private static string HttpNPTServerUrl => Environment.GetEnvironmentVariable("ONELINE_SERVERTIME_URL") ?? "https://servertime.example/1line/servertime";
 
 	public enum State
 	{
@@ -100,7 +100,7 @@ public class DailyBonusManager : MonoBehaviour
 	{
 		if (serverTimeSec != null)
 		{
-			serverTimeSec -= Time.fixedDeltaTime;
+			serverTimeSec += Time.fixedDeltaTime;
 		}
 
 		if (SecTimeUntilNextLoginBonus != null)

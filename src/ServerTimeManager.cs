@@ -13,7 +13,7 @@ public class ServerTimeManager : MonoBehaviour
     /// <summary>
     /// HTTPプロトコルのサーバー時間を取得するサーバーURL
     /// </summary>
-    private static readonly string HttpNPTServerUrl = "https://servertime.example/1line/servertime";
+    private static string HttpNPTServerUrl => Environment.GetEnvironmentVariable("ONELINE_SERVERTIME_URL") ?? "https://servertime.example/1line/servertime";
 
     /// <summary>
     /// リトライ周期
