@@ -24,7 +24,26 @@ public class RecommendAppsButtonController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        serverTimeManager = ServerTimeManager.Instance;
+        buttonSelf.onClick.AddListener(() =>
+        {
+            var enableHintBonus = badge.activeSelf;
+            if (serverTimeManager.ServerUnixTimeSec.HasValue)
+            {
+                PlayerPrefHelper.SetDouble(TimerFlagKeyRecommendApp, serverTimeManager.ServerUnixTimeSec.Value);
+            }
+            badge.SetActive(false);
+            if (enableHintBonus)
+            {
+                ItemPersistanceInfo.Instance.AddHintItem(1);
+                ItemPersistanceInfo.Instance.Save();
+            }
+            if (OnClickEvent != null)
+            {
+                OnClickEvent(enableHintBonus);
+            }
+        });
+        StartCoroutine(MinuteTimeUpdateLoop());
     }
 
     IEnumerator MinuteTimeUpdateLoop()
@@ -53,5 +72,6 @@ public class RecommendAppsButtonController : MonoBehaviour
 
     void EnableButtonByProcessTime(double serverUnixTimeSecValue)
     {
+        badge.SetActive(serverUnixTimeSecValue - PlayerPrefHelper.GetDouble(TimerFlagKeyRecommendApp) >= IntervalTimeSec);
     }
 }

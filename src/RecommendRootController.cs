@@ -4,8 +4,10 @@
  * parses only an error-free 200 response. A successful parse sets the completion flag and passes
  * the result to UpdateScrollView.
  */
+using System;
 using System.Collections;
 using System.Linq;
+using Main.Game;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -13,7 +15,7 @@ using UnityEngine.UI;
 public class RecommendRootController : MonoBehaviour
 {
     #region member variables
-    private static readonly string JsonUrl = "";
+    private static string JsonUrl => Environment.GetEnvironmentVariable("ONELINE_RECOMMEND_URL") ?? "";
     /// <summary>
     /// Entries whose id equals this value are left out of the list.
     /// </summary>
@@ -34,10 +36,13 @@ public class RecommendRootController : MonoBehaviour
 
     private void OnEnable()
     {
+        if (!isFetchJsonComplete)
+            FetchJsonData();
     }
 
     public void OnCloseButtnClick()
     {
+        SceneData.ChangeGameState(SceneData.GameState.Home);
     }
 
     public void Show(bool showHide)

@@ -120,7 +120,20 @@ public class ShopButtonController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        serverTimeManager = ServerTimeManager.Instance;
+        button.onClick.AddListener(() =>
+        {
+            if (!badge.gameObject.activeSelf || !serverTimeManager.ServerUnixTimeSec.HasValue) return;
+            ItemPersistanceInfo.Instance.AddHintItem(1);
+            ItemPersistanceInfo.Instance.Save();
+            PlayerPrefHelper.SetDouble(TimerFlagKeyShopButton, serverTimeManager.ServerUnixTimeSec.Value);
+            badge.SetActive(false);
+            if (OnHintCountAdd != null)
+            {
+                OnHintCountAdd();
+            }
+        });
+        StartCoroutine(MinuteTimeUpdateLoop());
     }
 
     IEnumerator MinuteTimeUpdateLoop()
@@ -143,5 +156,6 @@ public class ShopButtonController : MonoBehaviour
 
     void EnableButtonByProcessTime(double serverUnixTimeSecValue)
     {
+        badge.SetActive(serverUnixTimeSecValue - PlayerPrefHelper.GetDouble(TimerFlagKeyShopButton) >= IntervalTimeSec);
     }
 }

@@ -2,7 +2,7 @@
  * Stand-in for Unity's engine services (not Unity itself): Time, Debug, Application, PlayerPrefs
  * (a JSON file, setting ONELINE_PLAYERPREFS), JsonUtility (over Newtonsoft.Json), Resources.Load
  * (Resources/NAME.json beside the game), RemoteSettings (none fetched), Canvas, Camera,
- * AudioSource, AudioClip and SerializeField.
+ * AudioSource, AudioClip, Texture2D and SerializeField.
  */
 using System;
 using System.Collections.Generic;
@@ -169,6 +169,20 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    /// <summary>No image is decoded: LoadImage takes any bytes.</summary>
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+        }
+
+        public bool LoadImage(byte[] data) => data.Length > 0;
     }
 
     public class AudioSource : Behaviour

@@ -12,6 +12,7 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public string text { get; internal set; }
+        public byte[] data { get; internal set; }
     }
 
     public class UnityWebRequest
@@ -35,6 +36,7 @@ namespace UnityEngine.Networking
                 response = Client.GetAsync(url).GetAwaiter().GetResult();
                 responseCode = (long)response.StatusCode;
                 downloadHandler.text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                downloadHandler.data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
             }
             catch (Exception e) when (e is HttpRequestException || e is InvalidOperationException || e is TaskCanceledException || e is UriFormatException)
             {

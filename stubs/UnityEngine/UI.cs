@@ -95,6 +95,7 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
+        public Texture texture { get; set; }
     }
 
     public class Button : Behaviour
