@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Main.Game;
 using UnityEngine;
@@ -8,21 +10,34 @@ namespace OneLine.Tests
 {
     public class HomeTests
     {
-        static string SavedSettings => PlayerPrefs.GetString("ApplicationPersistanceInfo.Singleton");
+        static string Saved => PlayerPrefs.GetString("ApplicationPersistanceInfo.Singleton");
+
+        static string Tap(string name) => LocalServer.Output(() => EngineLoop.Tap(name));
 
         static bool BadgeOn(string button) => EngineLoop.Show().Contains("[tap " + button + "]" + System.Environment.NewLine + "      badge");
+
+        static int Hints => ItemPersistanceInfo.Instance.HintItemCount;
+
+        /// <summary>A boot with the server's clock moved on, and time for the badges' first check.</summary>
+        static void BootLater(LocalServer server, int hours)
+        {
+            server.Date = server.Date.AddHours(hours);
+            TestGame.Restart();
+            EngineLoop.Wait(4);
+        }
+
+        static void AssertVolume(float volume) => Assert.All(SoundManager.Instance.GetComponents<AudioSource>(), source => Assert.Equal(volume, source.volume));
 
         [Fact]
         public void TheSoundButtonSavesTheSettingAndSetsTheVolume()
         {
             TestGame.Start();
             EngineLoop.Tap("OnSoundButtonClick");
-            Assert.Contains("\"soundEnable\":false", SavedSettings);
-            Assert.All(SoundManager.Instance.GetComponents<AudioSource>(), source => Assert.Equal(0f, source.volume));
-
+            Assert.Contains("\"soundEnable\":false", Saved);
+            AssertVolume(0);
             EngineLoop.Tap("OnSoundButtonClick");
-            Assert.Contains("\"soundEnable\":true", SavedSettings);
-            Assert.All(SoundManager.Instance.GetComponents<AudioSource>(), source => Assert.Equal(1f, source.volume));
+            Assert.Contains("\"soundEnable\":true", Saved);
+            AssertVolume(1);
         }
 
         [Fact]
@@ -30,42 +45,38 @@ namespace OneLine.Tests
         {
             TestGame.Start();
             EngineLoop.Tap("OnFeedBackClick");
-            Assert.Contains("\"feedbackEnable\":false", SavedSettings);
+            Assert.Contains("\"feedbackEnable\":false", Saved);
             Assert.Contains("FeedbackOff", EngineLoop.Show());
-            Assert.Equal("", LocalServer.Output(() => HapticFeedback.Generate(Haptic.FeedBackType.ImpactLight)));
-
+            Action haptic = () => HapticFeedback.Generate(Haptic.FeedBackType.ImpactLight);
+            Assert.Equal("", LocalServer.Output(haptic));
             EngineLoop.Tap("OnFeedBackClick");
-            Assert.Contains("[Haptic] ImpactLight", LocalServer.Output(() => HapticFeedback.Generate(Haptic.FeedBackType.ImpactLight)));
+            Assert.Contains("[Haptic] ImpactLight", LocalServer.Output(haptic));
         }
 
         [Fact]
         public void ShareSharesTheGamesText()
         {
             TestGame.Start();
-            Assert.Contains("[SocialConnector] Share " + TextData.Text(1), LocalServer.Output(() => EngineLoop.Tap("OnShareButtonClick")));
+            Assert.Contains("[SocialConnector] Share " + TextData.Text(1), Tap("OnShareButtonClick"));
         }
 
         [Fact]
         public void RankingAndAchievementsSignInAndShowThroughTheHelper()
         {
             TestGame.Start();
-            var ranking = LocalServer.Output(() => EngineLoop.Tap("OnRankingButtonClick"));
-            Assert.Contains("[Social] local user signed in", ranking);
-            Assert.Contains("[Social] ShowLeaderboardUI", ranking);
-            Assert.Contains("[Social] ShowAchievementsUI", LocalServer.Output(() => EngineLoop.Tap("OnAchivementButtonClick")));
+            Assert.Matches("signed in(.|\n)*ShowLeaderboardUI", Tap("OnRankingButtonClick"));
+            Assert.Matches("signed in(.|\n)*ShowAchievementsUI", Tap("OnAchivementButtonClick"));
 
-            bool? scored = null, progressed = null;
-            var helper = GameServiceHelper.Create();
+            var results = new List<bool>();
             var reports = LocalServer.Output(() =>
             {
-                helper.SubmitLeaderBoard(1, 12, ok => scored = ok);
-                helper.SubmitStageClearAchievement(0, 2, 3, 8, ok => progressed = ok);
+                GameServiceHelper.Create().SubmitLeaderBoard(1, 12, results.Add);
+                GameServiceHelper.Create().SubmitStageClearAchievement(0, 2, 3, 8, results.Add);
             });
             Assert.Contains("ReportScore leaderboard_luminous 12", reports);
             Assert.Contains("ReportProgress achievement_world1_level3 3", reports);
             Assert.Contains("ReportProgress achievement_all_stages 8", reports);
-            Assert.True(scored);
-            Assert.True(progressed);
+            Assert.Equal(new[] { true, true }, results);
         }
 
         [Fact]
@@ -74,16 +85,16 @@ namespace OneLine.Tests
             TestGame.Start();
             Assert.Equal(new[] { OneLine.Version.BundleVersion }, ApplicationPersistanceInfo.Instance.UpdateInfoHistory);
             Assert.DoesNotContain("InfoDialog", EngineLoop.Show());
-            var hints = ItemPersistanceInfo.Instance.HintItemCount;
+            var hints = Hints;
 
             ApplicationPersistanceInfo.Instance.UpdateInfoHistory[0] = "1.7.0";
             ApplicationPersistanceInfo.Instance.Save();
             TestGame.Restart();
-            Assert.Equal(hints + 5, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 5, Hints);
             Assert.Contains(TextData.Text(704), EngineLoop.Show());
 
             TestGame.Restart();
-            Assert.Equal(hints + 5, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 5, Hints);
             Assert.DoesNotContain("InfoDialog", EngineLoop.Show());
         }
 
@@ -118,28 +129,23 @@ namespace OneLine.Tests
             using var server = new LocalServer();
             TestGame.Start();
             server.Use();
-            TestGame.Restart();
-            EngineLoop.Wait(1);
+            BootLater(server, 0);
             Assert.True(BadgeOn("RecommendAppsButton"));
-            var hints = ItemPersistanceInfo.Instance.HintItemCount;
+            var hints = Hints;
 
             EngineLoop.Tap("RecommendAppsButton");
-            Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 1, Hints);
             Assert.True(SceneData.IsGameState(SceneData.GameState.Recommend));
             EngineLoop.Tap("OnCloseButtnClick");
             Assert.Contains(TextData.Text(706), EngineLoop.Show());
             Assert.False(BadgeOn("RecommendAppsButton"));
 
-            server.Date = server.Date.AddHours(23);
-            TestGame.Restart();
-            EngineLoop.Wait(1);
+            BootLater(server, 23);
             Assert.False(BadgeOn("RecommendAppsButton"));
             EngineLoop.Tap("RecommendAppsButton");
-            Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 1, Hints);
 
-            server.Date = server.Date.AddHours(25);
-            TestGame.Restart();
-            EngineLoop.Wait(1);
+            BootLater(server, 25);
             Assert.True(BadgeOn("RecommendAppsButton"));
         }
 
@@ -149,26 +155,21 @@ namespace OneLine.Tests
             using var server = new LocalServer();
             TestGame.Start();
             server.Use();
-            TestGame.Restart();
-            EngineLoop.Wait(4);
+            BootLater(server, 0);
             Assert.True(BadgeOn("OnShopButtonClick"));
-            var hints = ItemPersistanceInfo.Instance.HintItemCount;
+            var hints = Hints;
 
             EngineLoop.Tap("OnShopButtonClick");
-            Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 1, Hints);
             Assert.True(SceneData.IsGameState(SceneData.GameState.Shop));
             EngineLoop.Tap("OnCloseClick");
             Assert.Contains(TextData.Text(706), EngineLoop.Show());
             EngineLoop.Tap("OnShopButtonClick");
-            Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
+            Assert.Equal(hints + 1, Hints);
 
-            server.Date = server.Date.AddHours(35);
-            TestGame.Restart();
-            EngineLoop.Wait(4);
+            BootLater(server, 35);
             Assert.False(BadgeOn("OnShopButtonClick"));
-            server.Date = server.Date.AddHours(2);
-            TestGame.Restart();
-            EngineLoop.Wait(4);
+            BootLater(server, 2);
             Assert.True(BadgeOn("OnShopButtonClick"));
         }
     }

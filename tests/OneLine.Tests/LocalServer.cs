@@ -8,15 +8,13 @@ using System.Threading;
 
 namespace OneLine.Tests
 {
-    /// <summary>
-    /// The time and recommend servers on a free localhost port: each reply carries Date, and the body set for its path.
-    /// </summary>
+    /// <summary>The time and recommend servers on a free localhost port: each reply carries Date and the body of its path.</summary>
     public sealed class LocalServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
         public DateTime Date = new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         public readonly Dictionary<string, string> Files = new Dictionary<string, string> { ["/servertime"] = "" };
-        public string Url { get; }
+        public readonly string Url;
 
         public LocalServer()
         {
@@ -52,8 +50,9 @@ namespace OneLine.Tests
                     context.Response.Close();
                 }
             }
-            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+            catch (Exception)
             {
+                // closed
             }
         }
 
