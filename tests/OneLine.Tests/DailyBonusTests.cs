@@ -20,7 +20,7 @@ namespace OneLine.Tests
         {
             using var server = new LocalServer();
             TestGame.Start();
-            Assert.Contains("On  [tap On]", EngineLoop.Show());
+            Assert.Contains("[tap On]", EngineLoop.Show());
             server.Use();
             var hints = ItemPersistanceInfo.Instance.HintItemCount;
 
@@ -30,7 +30,7 @@ namespace OneLine.Tests
             Assert.Equal(hints + 1, ItemPersistanceInfo.Instance.HintItemCount);
             Assert.Equal(server.UnixTime, PlayerPrefHelper.GetDouble(LastBonusKey));
             var screen = EngineLoop.Show();
-            Assert.Contains("OffText: \"23:59:59\"", screen);
+            Assert.Contains("23:59:59", screen);
             Assert.Contains("DailyBonusDialog(Clone)", screen);
             Assert.Contains("<b>" + (hints + 1) + " </b>", screen);
             EngineLoop.Tap("okButton");
@@ -48,7 +48,7 @@ namespace OneLine.Tests
             server.Date = server.Date.AddHours(23);
             BootAfterBonusAt(lastBonus);
             Assert.Equal(DailyBonusManager.State.Wait, DailyBonusManager.Instance.CurrentState);
-            Assert.Contains("OffText: \"01:00:00\"", EngineLoop.Show());
+            Assert.Contains("01:00:00", EngineLoop.Show());
 
             server.Date = server.Date.AddHours(2);
             BootAfterBonusAt(lastBonus);

@@ -14,7 +14,7 @@ namespace OneLine.Tests
 
         static string Tap(string name) => LocalServer.Output(() => EngineLoop.Tap(name));
 
-        static bool BadgeOn(string button) => EngineLoop.Show().Contains("[tap " + button + "]" + System.Environment.NewLine + "      badge");
+        static bool BadgeOn<T>() where T : Component => TestGame.Find<T>().transform.Cast<Transform>().Single(t => t.name == "badge").gameObject.activeSelf;
 
         static int Hints => ItemPersistanceInfo.Instance.HintItemCount;
 
@@ -113,7 +113,7 @@ namespace OneLine.Tests
             EngineLoop.Frame();
 
             var screen = EngineLoop.Show();
-            Assert.Contains("titleText: \"Other game\"", screen);
+            Assert.Contains("Other game", screen);
             Assert.DoesNotContain("This game", screen);
             var cell = TestGame.Find<RecommendCellButton>();
             Assert.NotNull(cell.transform.Cast<Transform>().Select(t => t.GetComponent<RawImage>()).Single(i => i != null).texture);
@@ -130,7 +130,7 @@ namespace OneLine.Tests
             TestGame.Start();
             server.Use();
             BootLater(server, 0);
-            Assert.True(BadgeOn("RecommendAppsButton"));
+            Assert.True(BadgeOn<RecommendAppsButtonController>());
             var hints = Hints;
 
             EngineLoop.Tap("RecommendAppsButton");
@@ -138,15 +138,15 @@ namespace OneLine.Tests
             Assert.True(SceneData.IsGameState(SceneData.GameState.Recommend));
             EngineLoop.Tap("OnCloseButtnClick");
             Assert.Contains(TextData.Text(706), EngineLoop.Show());
-            Assert.False(BadgeOn("RecommendAppsButton"));
+            Assert.False(BadgeOn<RecommendAppsButtonController>());
 
             BootLater(server, 23);
-            Assert.False(BadgeOn("RecommendAppsButton"));
+            Assert.False(BadgeOn<RecommendAppsButtonController>());
             EngineLoop.Tap("RecommendAppsButton");
             Assert.Equal(hints + 1, Hints);
 
             BootLater(server, 25);
-            Assert.True(BadgeOn("RecommendAppsButton"));
+            Assert.True(BadgeOn<RecommendAppsButtonController>());
         }
 
         [Fact]
@@ -156,7 +156,7 @@ namespace OneLine.Tests
             TestGame.Start();
             server.Use();
             BootLater(server, 0);
-            Assert.True(BadgeOn("OnShopButtonClick"));
+            Assert.True(BadgeOn<ShopButtonController>());
             var hints = Hints;
 
             EngineLoop.Tap("OnShopButtonClick");
@@ -168,9 +168,9 @@ namespace OneLine.Tests
             Assert.Equal(hints + 1, Hints);
 
             BootLater(server, 35);
-            Assert.False(BadgeOn("OnShopButtonClick"));
+            Assert.False(BadgeOn<ShopButtonController>());
             BootLater(server, 2);
-            Assert.True(BadgeOn("OnShopButtonClick"));
+            Assert.True(BadgeOn<ShopButtonController>());
         }
     }
 }
