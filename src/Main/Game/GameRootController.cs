@@ -250,8 +250,8 @@ namespace Main.Game
             metrics.Save();
             GAWrapper.LogStageClear(sceneData.LogLevelNumber, sceneData.LogStageNumber, UseHintCount);
             var gameServiceHelper = GameServiceHelper.Create();
-            gameServiceHelper?.SubmitLeaderBoard(world, clearInfo.ClearCountOfWorld(world));
-            gameServiceHelper?.SubmitStageClearAchievement(world, area, clearInfo.ClearCountOfLevel(world, area), clearInfo.ClearCountOfAll());
+            gameServiceHelper.SubmitLeaderBoard(world, clearInfo.ClearCountOfWorld(world));
+            gameServiceHelper.SubmitStageClearAchievement(world, area, clearInfo.ClearCountOfLevel(world, area), clearInfo.ClearCountOfAll());
 
             // クリアで起きたことに合わせたダイアログ（レビュー前はレビュー依頼付き）
             var review = !ApplicationPersistanceInfo.Instance.StoreReviewDone;
