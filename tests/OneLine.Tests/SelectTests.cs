@@ -63,6 +63,25 @@ namespace OneLine.Tests
             Assert.Contains("titleText \"LUMINOUS\"", EngineLoop.Show());
         }
 
+        [Fact]
+        public void ALockedLevelOffersItsUnlockItemWhichTheUnpaidStoreDoesNotSell()
+        {
+            OpenLevelSelect();
+            EngineLoop.Tap("OnClick#2");
+            var screen = EngineLoop.Show();
+            Assert.True(SceneData.IsGameState(SceneData.GameState.LevelSelect));
+            Assert.Contains("levelNameText \"LEVEL 2\"", screen);
+            Assert.Contains("productNameText \"Unlock LEVEL 2\"", screen);
+            Assert.Contains("price \"$0.99\"", screen);
+
+            EngineLoop.Tap("OnPurchaseClick");
+            EngineLoop.Frame();
+            screen = EngineLoop.Show();
+            Assert.DoesNotContain("LockedDialog(Clone)", screen);
+            Assert.Contains("Purchase error", screen);
+            Assert.False(PersistanceInfoHelper.CanPlayLevel(0, 1));
+        }
+
         static int FirstLockedCell()
         {
             var cells = EngineLoop.Show().Split('\n').Where(line => line.Contains("StageCell(Clone)")).ToList();
