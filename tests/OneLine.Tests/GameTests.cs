@@ -112,6 +112,15 @@ namespace OneLine.Tests
             Assert.Equal(9, ItemPersistanceInfo.Instance.HintItemCount);
             Assert.Contains("(0.0, 0.0) > (2.0, 0.0) > (2.0, 2.0)", EngineLoop.Show());
             Assert.DoesNotContain("Shield", EngineLoop.Show());
+
+            ItemPersistanceInfo.Instance.HintItemCount = 0;
+            EngineLoop.Wait(1.1f);
+            TestGame.Find<HintButtonController>().OnClick();
+            Assert.True(SceneData.IsGameState(SceneData.GameState.Shop));
+            EngineLoop.Tap("OnCloseClick");
+            Assert.True(SceneData.IsGameState(SceneData.GameState.Game));
+            Assert.Equal(1, game.UseHintCount);
+            Assert.DoesNotContain("Shield", EngineLoop.Show());
         }
 
         [Fact]
