@@ -48,6 +48,7 @@ public class TrackingInitializer : MonoBehaviour
 
 
         TrackMetricsDayEvent(DateTime.UtcNow);
+        MetricsPersistanceInfo.Instance.Save();
 
         yield return null;
     }

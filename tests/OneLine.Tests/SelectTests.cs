@@ -34,6 +34,7 @@ namespace OneLine.Tests
             Assert.DoesNotContain("A new world!", screen);
             Assert.Contains("titleText \"LUMINOUS\"", screen);
             Assert.Contains("clearCountText \"0/24\"", screen);
+            Assert.Contains("levelText \"SIRIUS\", bgImage, clearCountText \"★     0/3\"", screen);
             Assert.Contains("LuminousPageOn", screen);
             Assert.Equal("MainBgm1", Object.FindObjectOfType<SoundManager>().GetComponent<AudioSource>().clip.name);
 

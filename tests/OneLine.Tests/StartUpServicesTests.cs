@@ -88,12 +88,20 @@ namespace OneLine.Tests
                     Resume();
                 }
                 TestGame.Restart();
+                // day 90 reached by cold starts alone, with no resume between them
+                for (var day = 0; day < 30; day++) NextDay();
+                MetricsPersistanceInfo.Instance.Save();
+                TestGame.Restart();
+                TestGame.Restart();
             });
             Assert.Equal(new[]
             {
                 "[Log] [AppsFlyer] trackRichEvent day_30",
                 "[Log] [AppsFlyer] trackRichEvent day_60",
+                "[Log] [AppsFlyer] trackRichEvent day_90",
             }, Lines(log, "trackRichEvent"));
+            TestGame.DropInstances();
+            Assert.True(MetricsPersistanceInfo.Instance.ExistRecord(AppsFlyerEvent.CreateDay(90)));
         }
 
         [Fact]

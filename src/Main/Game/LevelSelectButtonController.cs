@@ -57,7 +57,7 @@ namespace Main.Game
             } else
             {
                 trophyImage.gameObject.SetActive (false);
-                clearCountText.text = "★     " + stageClearPersistanceInfo.ClearCountOfLevel(worldNumber, areaNumber) + "/" + SceneData.WorldInfo.areas[areaNumber].stages.Count;
+                clearCountText.text = "★     " + stageClearPersistanceInfo.ClearCountOfLevel(worldNumber, areaNumber) + "/" + (worldNumber == 0 ? SceneData.WorldInfo : SceneData.World2Info).areas[areaNumber].stages.Count;
             }
         }
 
