@@ -69,7 +69,12 @@ public class DailyBonusManager : MonoBehaviour
 		Instance = this;
 		persistenceClientTimeSec = PlayerPrefHelper.GetDouble(SaveKeyLastDailyBonusTime);
 
-		if (IsFirstBoot())
+		if (PlayerPrefHelper.GetBool(SaveKeyIsSyncing))
+		{
+			// 受け取った時刻の同期が済んでいなければ、まずそれを保存する
+			StartCoroutine(SyncServerTimeSec(timeSec => { SyncAtChekcout(timeSec); OnSyncSuccess(timeSec); }, () => {}));
+		}
+		else if (IsFirstBoot())
 		{
 			// 初回起動時は即ボーナスを受け取ることができたほうがよい
 			CurrentState = State.EnableBonus;
@@ -124,12 +129,15 @@ public class DailyBonusManager : MonoBehaviour
 		{
 			SecTimeUntilNextLoginBonus = null;
 			serverTimeSec = null;
-			StartSyncTime();
 
 			if (PlayerPrefHelper.GetBool(SaveKeyIsSyncing))
 			{
 				CurrentState = State.None;
-				StartCoroutine(SyncServerTimeSec(SyncAtChekcout, () => {}));
+				StartCoroutine(SyncServerTimeSec(timeSec => { SyncAtChekcout(timeSec); OnSyncSuccess(timeSec); }, () => {}));
+			}
+			else
+			{
+				StartSyncTime();
 			}
 		}
 	}
@@ -177,7 +185,6 @@ public class DailyBonusManager : MonoBehaviour
 	{
 		string httpDate;
 		Exception exception;
-		UnityWebRequest http;
 
 		while (true)
 		{
@@ -190,7 +197,7 @@ public class DailyBonusManager : MonoBehaviour
 
 			httpDate = String.Empty;
 			exception = null;
-			http = UnityWebRequest.Get(HttpNPTServerUrl);
+			using var http = UnityWebRequest.Get(HttpNPTServerUrl);
 			yield return http.Send();
 
 			if (!http.isError && http.responseCode == 200)

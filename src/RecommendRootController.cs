@@ -69,7 +69,7 @@ public class RecommendRootController : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
             yield break;
 
-        UnityWebRequest request = UnityWebRequest.Get(JsonUrl);
+        using UnityWebRequest request = UnityWebRequest.Get(JsonUrl);
         yield return request.Send();
 
         // A network error or any status other than 200 ends the coroutine and leaves the panel

@@ -32,7 +32,7 @@ public static class SaveDataMigrateCommand {
         appPersistanceInfo.SoundEnable = soundOn;
 
         var reviewFlag = saveData.reviewFlag;
-        appPersistanceInfo.StoreReviewDone = true;
+        appPersistanceInfo.StoreReviewDone = reviewFlag;
 
         if (saveData.IsTutorialNormalFinished) {
             appPersistanceInfo.AddTutorialHistory(TutorialType.Normal);

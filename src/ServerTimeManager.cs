@@ -150,7 +150,7 @@ public class ServerTimeManager : MonoBehaviour
                 continue;
             }
 
-            var request = UnityWebRequest.Get(HttpNPTServerUrl);
+            using var request = UnityWebRequest.Get(HttpNPTServerUrl);
 
             yield return request.Send();
 

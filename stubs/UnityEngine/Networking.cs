@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
         public byte[] data { get; internal set; }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -45,6 +45,8 @@ namespace UnityEngine.Networking
             }
             return new AsyncOperation { isDone = true };
         }
+
+        public void Dispose() => response?.Dispose();
 
         public string GetResponseHeader(string name)
         {

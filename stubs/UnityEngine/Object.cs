@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -169,6 +170,9 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
+
+        public Coroutine StartCoroutine(string methodName)
+            => StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
 
         public void StopCoroutine(Coroutine routine)
         {

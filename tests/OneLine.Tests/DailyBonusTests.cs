@@ -39,6 +39,18 @@ namespace OneLine.Tests
         }
 
         [Fact]
+        public void ABonusTakenOfflineIsSavedAtTheNextStartsSyncAndNotOfferedAgain()
+        {
+            using var server = new LocalServer();
+            TestGame.Start();
+            EngineLoop.Tap("On");
+            server.Use();
+            TestGame.Restart();
+            Assert.Equal(DailyBonusManager.State.Wait, DailyBonusManager.Instance.CurrentState);
+            Assert.Equal(server.UnixTime, PlayerPrefHelper.GetDouble(LastBonusKey));
+        }
+
+        [Fact]
         public void ASavedBonusTimeTurnsTheBonusOnADayLaterAndShowsTheTimeLeftBefore()
         {
             using var server = new LocalServer();

@@ -209,7 +209,7 @@ namespace OneLine.Tests
         }
 
         [Fact]
-        public void TheRouteSolverDrawsAFigureWithTwoOddPointsAndRefusesFour()
+        public void TheRouteSolverDrawsAFigureWithTwoOddPointsWalksBackAlongADoubleLineAndRefusesFour()
         {
             var envelope = Figure((0, 0, 2, 0), (2, 0, 2, 2), (2, 2, 0, 2), (0, 2, 0, 0), (0, 0, 2, 2));
             var route = OnestrokeSketchManager.GetOnestrokeSketchRoute(envelope);
@@ -221,6 +221,11 @@ namespace OneLine.Tests
             var crossedSquare = Figure((0, 0, 2, 0), (2, 0, 2, 2), (2, 2, 0, 2), (0, 2, 0, 0), (0, 0, 2, 2), (2, 0, 0, 2));
             Assert.Equal(4, PointManager.GetOddPoints(crossedSquare).Count);
             Assert.Null(OnestrokeSketchManager.GetOnestrokeSketchRoute(crossedSquare));
+
+            // A dead-end double line is walked there and straight back.
+            var deadEnd = Figure((0, 0, 1, 0), (1, 0, 2, 0));
+            foreach (var line in deadEnd.SelectMany(p => p.lines).Where(l => l.beginPosition.x + l.endPosition.x == 3)) line.type = LineInfo.Type.Twice;
+            Assert.Equal("(0.0, 0.0) (1.0, 0.0) (2.0, 0.0) (1.0, 0.0)", string.Join(" ", OnestrokeSketchManager.GetOnestrokeSketchRoute(deadEnd).Select(p => p.position)));
         }
     }
 }

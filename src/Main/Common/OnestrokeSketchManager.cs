@@ -78,14 +78,14 @@ namespace Main.Common
             // 現在の点を始点とする線をリストアップし経路を作成
             foreach (var line in currentPoint.lines)
             {
-                if (route.Count >= 2 && line.endPosition == route[route.Count - 2].position)
+                if (line.type != LineInfo.Type.Twice && route.Count >= 2 && line.endPosition == route[route.Count - 2].position)
                 {
                     continue;
                 }
 
                 // 通過回数取得
                 int passCount = 0;
-                for (int i = 0; i < route.Count - 2; i++)
+                for (int i = 0; i < route.Count - 1; i++)
                 {
                     if (route[i].position == line.beginPosition && route[i + 1].position == line.endPosition)
                     {
