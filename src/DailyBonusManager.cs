@@ -72,7 +72,7 @@ public class DailyBonusManager : MonoBehaviour
 		if (PlayerPrefHelper.GetBool(SaveKeyIsSyncing))
 		{
 			// 受け取った時刻の同期が済んでいなければ、まずそれを保存する
-			StartCoroutine(SyncServerTimeSec(timeSec => { SyncAtChekcout(timeSec); OnSyncSuccess(timeSec); }, () => {}));
+			SyncPendingCheckout();
 		}
 		else if (IsFirstBoot())
 		{
@@ -133,7 +133,7 @@ public class DailyBonusManager : MonoBehaviour
 			if (PlayerPrefHelper.GetBool(SaveKeyIsSyncing))
 			{
 				CurrentState = State.None;
-				StartCoroutine(SyncServerTimeSec(timeSec => { SyncAtChekcout(timeSec); OnSyncSuccess(timeSec); }, () => {}));
+				SyncPendingCheckout();
 			}
 			else
 			{
@@ -145,6 +145,14 @@ public class DailyBonusManager : MonoBehaviour
 	private void StartSyncTime()
 	{
 		syncCoroutine = StartCoroutine(SyncServerTimeSec(OnSyncSuccess, OnSyncFail));
+	}
+
+	/// <summary>
+	/// 同期が済んでいない受け取り時刻を保存し、次のボーナスまでの時間をそれから求める
+	/// </summary>
+	private void SyncPendingCheckout()
+	{
+		StartCoroutine(SyncServerTimeSec(timeSec => { SyncAtChekcout(timeSec); OnSyncSuccess(timeSec); }, () => {}));
 	}
 
 	private void StopSyncTime()
