@@ -29,7 +29,7 @@ public static class UpdateInfoManager
 
         // ヒントドロップ付与
         var itemPersistance = ItemPersistanceInfo.Instance;
-        itemPersistance.AddHintItem(5);
+        itemPersistance.AddUpdateBonus();
         itemPersistance.Save(false);
 
         // ダイアログ表示
