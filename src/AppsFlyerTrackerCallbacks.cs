@@ -21,14 +21,12 @@ public class AppsFlyerTrackerCallbacks : MonoBehaviour
 		MetricsPersistanceInfo info = MetricsPersistanceInfo.Instance;
 
 		if (convData.ContainsKey ("af_status")) {
-			var status = Convert.ToString (convData ["af_status"]);
-			info.AppsFlyerStatus = status;
+			info.AppsFlyerStatus = Convert.ToString (convData ["af_status"]);
 		} else {
 			info.AppsFlyerStatus = string.Empty;
 		}
 		if (convData.ContainsKey("media_source")) {
-			var source = Convert.ToString (convData["media_source"]);
-			info.AppsFlyerMediaSource = source;
+			info.AppsFlyerMediaSource = Convert.ToString (convData["media_source"]);
 		} else {
 			info.AppsFlyerMediaSource = string.Empty;
 		}

@@ -3,7 +3,6 @@ using DG.Tweening;
 using Main.Game;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -50,7 +49,7 @@ public class DailyBonusButtonController : MonoBehaviour
         manager.OnUpdateState += SetState;
         manager.OnUpdateTime += SetTimeText;
 
-        On.onClick.AddListener((UnityAction)(() =>
+        On.onClick.AddListener(() =>
         {
             ItemPersistanceInfo itemInfo = ItemPersistanceInfo.Instance;
             itemInfo.AddHintItem(1); // ボーナスで1ヒント加算
@@ -59,7 +58,7 @@ public class DailyBonusButtonController : MonoBehaviour
             SceneData.DialogManager.ShowDailyBonusDialog();
             HapticFeedback.Generate(Haptic.FeedBackType.NortificationSuccess);
             GAWrapper.LogDailyBonusEvent();
-        }));
+        });
     }
 
     private void OnEnable()

@@ -177,25 +177,25 @@ public class DialogManager : MonoBehaviour
 
 	public void ShowTutorialDialog(TutorialType tutorialType, Action onAccept)
 	{
-		GameObject i;
+		GameObject dialog;
 		switch (tutorialType)
 		{
 			case TutorialType.Normal:
-				i = Instantiate(tutorialDialog, transform, false);
+				dialog = Instantiate(tutorialDialog, transform, false);
 				break;
 			case TutorialType.OneWay:
-				i = Instantiate(tutorialOneWayDialog, transform, false);
+				dialog = Instantiate(tutorialOneWayDialog, transform, false);
 				break;
 			case TutorialType.MultiLine:
-				i = Instantiate(tutotialMultiWayDialog, transform, false);
+				dialog = Instantiate(tutotialMultiWayDialog, transform, false);
 				break;
 			default:
 				throw new ArgumentOutOfRangeException("tutorialType", tutorialType, null);
 		}
 		
-		if(i == true)
+		if(dialog)
 		{
-			var controller = i.GetComponent<TutorialDialogController>();
+			var controller = dialog.GetComponent<TutorialDialogController>();
 			controller.Show();
 			controller.OnAccept += onAccept;
 		}

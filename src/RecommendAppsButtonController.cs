@@ -50,9 +50,9 @@ public class RecommendAppsButtonController : MonoBehaviour
     {
         while (true)
         {
-            var state = serverTimeManager.ServerUnixTimeSec;
+            var serverUnixTimeSec = serverTimeManager.ServerUnixTimeSec;
 
-            if (!state.HasValue)
+            if (!serverUnixTimeSec.HasValue)
             {
                 yield return new WaitForSeconds(1);
                 continue;
@@ -64,7 +64,7 @@ public class RecommendAppsButtonController : MonoBehaviour
                 continue;
             }
 
-            EnableButtonByProcessTime(state.Value);
+            EnableButtonByProcessTime(serverUnixTimeSec.Value);
 
             yield return new WaitForSeconds(60);
         }

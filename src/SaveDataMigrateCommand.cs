@@ -28,11 +28,9 @@ public static class SaveDataMigrateCommand {
             }
         }
 
-        var soundOn = saveData.soundOnFlag;
-        appPersistanceInfo.SoundEnable = soundOn;
+        appPersistanceInfo.SoundEnable = saveData.soundOnFlag;
 
-        var reviewFlag = saveData.reviewFlag;
-        appPersistanceInfo.StoreReviewDone = reviewFlag;
+        appPersistanceInfo.StoreReviewDone = saveData.reviewFlag;
 
         if (saveData.IsTutorialNormalFinished) {
             appPersistanceInfo.AddTutorialHistory(TutorialType.Normal);
@@ -46,12 +44,11 @@ public static class SaveDataMigrateCommand {
             appPersistanceInfo.AddTutorialHistory(TutorialType.MultiLine);
         }
 
-        for (var world = 0; world < 10; world++) {
+        for (var level = 0; level < 10; level++) {
             for (var stage = 0; stage < 50; stage++) {
-                var isClear = saveData.IsStageClear(world, stage);
-                if (!isClear) continue;
+                if (!saveData.IsStageClear(level, stage)) continue;
 
-                stageClearPersistanceInfo.ClearStage(0, world, stage);
+                stageClearPersistanceInfo.ClearStage(0, level, stage);
             }
         }
 

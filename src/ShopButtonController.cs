@@ -56,8 +56,7 @@ public class ShopScrollViewController : MonoBehaviour
 
         var freeHintButton = AddButton<ShopFreeHintButton>(shopFreeHintButtonPrefab);
         freeHintButton.ProductText = string.Format(TextData.Text(502), 1);
-        var freeHintItem = new IAPItemMaster.ItemElement();
-        freeHintButton.Item = freeHintItem;
+        freeHintButton.Item = new IAPItemMaster.ItemElement();
 
         master.Where(item => item.ProductType == ProductType.Consumable)
               .Where(item => item.Category == IAPItemMaster.ItemElement.ItemCategory.Hint)
@@ -140,15 +139,15 @@ public class ShopButtonController : MonoBehaviour
     {
         while (true)
         {
-            var state = serverTimeManager.ServerUnixTimeSec;
+            var serverUnixTimeSec = serverTimeManager.ServerUnixTimeSec;
 
-            if (!state.HasValue || serverTimeManager.CurrentState != ServerTimeManager.State.Sync)
+            if (!serverUnixTimeSec.HasValue || serverTimeManager.CurrentState != ServerTimeManager.State.Sync)
             {
                 yield return new WaitForSeconds(3);
                 continue;
             }
 
-            EnableButtonByProcessTime(state.Value);
+            EnableButtonByProcessTime(serverUnixTimeSec.Value);
 
             yield return new WaitForSeconds(60);
         }

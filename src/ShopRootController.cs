@@ -167,9 +167,9 @@ public class ShopRootController: MonoBehaviour
     {
         var effect = SceneData.PointEffect();
         effect.transform.SetParent(effectLocator, false);
-        var pe = effect.GetComponent<PointEffect>();
-        pe.Color = new Color (.9f, .5f, .18f);
-        pe.Play(3.0f, 1.4f, true);
+        var pointEffect = effect.GetComponent<PointEffect>();
+        pointEffect.Color = new Color (.9f, .5f, .18f);
+        pointEffect.Play(3.0f, 1.4f, true);
     }
 
 }

@@ -78,16 +78,16 @@ public class SnapScrollRect : ScrollRect
 
     int SnapSceneIndex()
     {
-        float b;
+        float completion;
         if(dragBeginPosition - normalizedPosition.x <= 0)//start pos is left
         {
-            b = CompletionValueSize;
+            completion = CompletionValueSize;
         }
         else//start pos is right
         {
-            b = -CompletionValueSize;
+            completion = -CompletionValueSize;
         }
-        var index = Mathf.RoundToInt(normalizedPosition.x + b);
+        var index = Mathf.RoundToInt(normalizedPosition.x + completion);
         index = Mathf.Clamp(index, 0, 1);
         return index;
     }

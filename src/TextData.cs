@@ -99,10 +99,6 @@ public class TextData : ScriptableObject
         // a default element with null text, so Text(999) with no 999 entry returns null.
         var textElement = currentTextElementList.FirstOrDefault(element => element.Code == code);
 
-        if (textElement.Equals(default(TextElement)))
-        {
-        }
-
         return textElement.TextValue;
     }
 
@@ -110,10 +106,6 @@ public class TextData : ScriptableObject
     {
         // Key matching is exact and case-sensitive; a missing key also returns null text.
         var textElement = currentTextElementList.FirstOrDefault(element => element.Key == key);
-
-        if (textElement.Equals(default(TextElement)))
-        {
-        }
 
         return textElement.TextValue;
     }

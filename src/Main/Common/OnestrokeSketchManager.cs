@@ -46,20 +46,20 @@ namespace Main.Common
         /// <returns></returns>
         public static int GetRouteCount(List<LineInfo> allLines)
         {
-            int ret = 1;
+            int routeCount = 1;
             foreach (var line in allLines)
             {
                 if (line.type == LineInfo.Type.Twice)
                 {
-                    ret += 2;
+                    routeCount += 2;
                 }
                 else
                 {
-                    ret += 1;
+                    routeCount += 1;
                 }
             }
 
-            return ret;
+            return routeCount;
         }
 
         /// <summary>

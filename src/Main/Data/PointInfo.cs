@@ -27,10 +27,7 @@ namespace Main.Data
                 if (line.beginPosition == position && line.endPosition == endPosition) return;
             }
 
-            {
-                LineInfo line = new LineInfo(type, position, endPosition);
-                lines.Add(line);
-            }
+            lines.Add(new LineInfo(type, position, endPosition));
         }
 
         public int GetLineCount()

@@ -266,8 +266,7 @@ namespace Main.Data
         /// </summary>
         public int GetClearCount()
         {
-            var sum = clearInfo.Sum(level => level.stageClearInfo.Count);
-            return sum;
+            return clearInfo.Sum(level => level.stageClearInfo.Count);
         }
 
         /// <summary>
@@ -277,16 +276,16 @@ namespace Main.Data
         /// <param name="areaNumber">Area number.</param>
         public int GetMaxClearStageNumber(int areaNumber)
         {
-            int num = -1;
+            int maxStageNumber = -1;
             foreach (int stageNum in clearInfo[areaNumber].stageClearInfo)
             {
-                if (num < stageNum)
+                if (maxStageNumber < stageNum)
                 {
-                    num = stageNum;
+                    maxStageNumber = stageNum;
                 }
             }
 
-            return num;
+            return maxStageNumber;
         }
 
         /// <summary>

@@ -32,16 +32,14 @@ namespace Main.Data
 
 		public StageInfo FirstStageOfOneWay()
 		{
-			var stageInfo = areas.SelectMany(areaInfo => areaInfo.stages)
-				.FirstOrDefault(stageInfo => stageInfo.lines.Any(linInfo => linInfo.type == LineInfo.Type.OneWay));
-			return stageInfo;
+			return areas.SelectMany(areaInfo => areaInfo.stages)
+				.FirstOrDefault(stageInfo => stageInfo.lines.Any(lineInfo => lineInfo.type == LineInfo.Type.OneWay));
 		}
 
 		public StageInfo FirstStageOfMulitiLine()
 		{
-			var stageInfo = areas.SelectMany(areaInfo => areaInfo.stages)
-				.FirstOrDefault(stageInfo => stageInfo.lines.Any(linInfo => linInfo.type == LineInfo.Type.Twice));
-			return stageInfo;
+			return areas.SelectMany(areaInfo => areaInfo.stages)
+				.FirstOrDefault(stageInfo => stageInfo.lines.Any(lineInfo => lineInfo.type == LineInfo.Type.Twice));
 		}
 	}
 }

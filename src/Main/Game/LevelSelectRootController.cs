@@ -45,7 +45,6 @@ namespace Main.Game
         public void Initialize()
         {
             if (initialized) return;
-            var stageClearInfo = StageClearPersistanceInfo.Instance;
             var world1Info = SceneData.WorldInfo;
 
             world1StageCounts = world1Info.areas.SelectMany(area => area.stages).Count();
@@ -65,7 +64,6 @@ namespace Main.Game
                 button.Set((int)AreaCategory.normal, i);
             }
 
-            var world2AreaInfo = world2Info.areas;
             for (var i = 0; i < LuminousWorldConstant.CountOfLevels; i++)
             {
                 var button = multiColumnScrollView.AddElement(1);

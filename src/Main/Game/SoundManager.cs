@@ -63,7 +63,7 @@ namespace Main.Game
             /// 試合中に再生するBGMをランダムに取得する
             /// </summary>
             /// <returns></returns>
-            public AudioClip GetRandomMainBgm()
+            public AudioClip GetRandomGameBgm()
             {
                 return this.GameBgmAudioClipList.Random();
             }
@@ -120,16 +120,16 @@ namespace Main.Game
         /// <param name="worldNumber"></param>
         public void PlayBGM(BGMType type, int worldNumber)
         {
-            AudioClip mainBGM = null;
+            AudioClip bgm = null;
             var audioSet = this.audioClipSetList[worldNumber];
 
             switch (type)
             {
                 case BGMType.Main:
-                    mainBGM = audioSet.MainBgmAudioClip;
+                    bgm = audioSet.MainBgmAudioClip;
                     break;
                 case BGMType.Game:
-                    mainBGM = audioSet.GetRandomMainBgm();
+                    bgm = audioSet.GetRandomGameBgm();
                     break;
                 case BGMType.Clear:
                     this.StopBGM();
@@ -137,14 +137,14 @@ namespace Main.Game
             }
 
             // 同じBGMが再生されている場合は再生しない
-            if (this.bgmAudioSource.clip == mainBGM && this.bgmAudioSource.isPlaying)
+            if (this.bgmAudioSource.clip == bgm && this.bgmAudioSource.isPlaying)
             {
                 return;
             }
 
             this.bgmAudioSource.DOFade(0.0f, 0.1f).OnComplete(() =>
             {
-                this.bgmAudioSource.clip = mainBGM;
+                this.bgmAudioSource.clip = bgm;
                 this.bgmAudioSource.loop = true;
                 this.bgmAudioSource.volume = this.currentVolume;
                 this.bgmAudioSource.Play();
